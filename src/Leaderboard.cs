@@ -465,6 +465,20 @@ public partial class Leaderboard : MonoBehaviour {
 		}
 	}
 
+	//Rank as an ordinal: 1st, 2nd, 3rd, 4th, 11th, 12th, 13th, 21st, 101st, 111th
+	public virtual string OrdinalNumber(string number) {
+		int n = int.Parse(number);
+		if(n % 100 >= 11 && n % 100 <= 13)
+			return number + "th";
+		if(n % 10 == 1)
+			return number + "st";
+		if(n % 10 == 2)
+			return number + "nd";
+		if(n % 10 == 3)
+			return number + "rd";
+		return number + "th";
+	}
+
 	public virtual void ClearTexts() {
 		for (int i=0; i<9; i++) {
 			leaderRank[i].GetComponent<TextMesh>().text = string.Empty;

@@ -464,6 +464,19 @@ public partial class MenuSystem : MonoBehaviour
     }
 
     /// <summary>
+    /// Clears the field for a new game: the spawned things go and the three background layers
+    /// return to their start speed.
+    /// </summary>
+    public virtual void ResetGame()
+    {
+        DestroySpawned();
+
+        (GameObject.FindGameObjectWithTag("Bkground").GetComponent(typeof(BackgroundScroll)) as BackgroundScroll).ResetScrolls();
+        (GameObject.FindGameObjectWithTag("MidGround").GetComponent(typeof(BackgroundScroll)) as BackgroundScroll).ResetScrolls();
+        (GameObject.FindGameObjectWithTag("Foreground2").GetComponent(typeof(BackgroundScroll)) as BackgroundScroll).ResetScrolls();
+    }
+
+    /// <summary>
     /// Restores the pressed button's idle sprite, text colour and white tint, and clears the press
     /// state. With no current button, it only clears the state.
     /// </summary>
