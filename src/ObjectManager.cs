@@ -17,8 +17,8 @@ public class ObjectManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Each object moves at its layer's scroll speed times 18. whichDirection of -1 reverses it, so
-    /// a flipped object moves right.
+    /// Each object moves at its layer's scroll speed times 18. A flipped object faces the other way
+    /// and Translate works in its own axes, so whichDirection of -1 keeps it travelling left.
     /// </summary>
     public virtual void Update()
     {

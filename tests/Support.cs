@@ -21,10 +21,10 @@ public sealed class Play : IDisposable
     // Before the engine's HttpClient exists: the game's hosts go to the stand-in server's port.
     static Play() => Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
 
-    public Play(string dataPath = null, Action<string> prefs = null)
+    public Play(string dataPath = null, Action prefs = null)
     {
         this.dataPath = Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "goat-tests", Guid.NewGuid().ToString("N"));
-        prefs?.Invoke(this.dataPath);
+        prefs?.Invoke();
         UnityEngine.Random.seed = 7;
         Scene.Build();
         Engine.Frame();
