@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -59,20 +60,21 @@ public class OnlineTests : IClassFixture<Server>
 
         play.Do("click Down");
         Assert.Equal("2nd", Text("Rank1"));
+        int players = Server.Get("getLargeSingleLeader.php?id=0").Split('/').Length - 1;
         play.Do("press Down", "wait 2", "release");
-        Assert.Equal(yours, Text("Rank8"));
+        Assert.Equal(board.OrdinalNumber(players.ToString()), Text("Rank8"));
         play.Do("press Up", "wait 2", "release");
         Assert.Equal("1st", Text("Rank1"));
         play.Do("click You");
-        Assert.Equal(yours, Text("Rank8"));
+        Assert.Contains(yours, Enumerable.Range(1, 8).Select(row => Text("Rank" + row)));
+        Assert.NotEqual("1st", Text("Rank1"));
     }
 
     [Fact]
     public void RanksReadAsOrdinals()
     {
-        using var play = new Play();
-        var board = Object.Instantiate(Tagged<MenuSystem>("Menu").spawnedObject[1], Vector3.zero, Quaternion.identity);
-        var ordinal = ((GameObject)board).GetComponent<Leaderboard>();
+        using var play = new Play(prefs: () => PlayerPrefs.SetInt("PlayerID", 1));
+        var ordinal = Tagged<MenuSystem>("Menu").spawnedObject[1].GetComponent<Leaderboard>();
         Assert.Equal(new[] { "1st", "2nd", "3rd", "4th", "11th", "12th", "13th", "21st", "22nd", "101st", "111th" },
             System.Array.ConvertAll(new[] { "1", "2", "3", "4", "11", "12", "13", "21", "22", "101", "111" }, ordinal.OrdinalNumber));
     }

@@ -19,6 +19,7 @@ public class PlayTests
         Run(3.1f);
         var first = Assert.Single(spawner.spawnedObjects);
         int lane = first.GetComponent<ObjectManager>().whichLane;
+        Assert.InRange(first.transform.position.x, 11.5f, 12);
         Assert.Equal(spawner.lanePositions[lane], first.transform.position.y);
         Assert.Equal(spawner.laneScales[lane], first.transform.localScale.x);
         Assert.Equal(2.94f, spawner.objectSpawnSpeed, 4);
