@@ -131,6 +131,7 @@ namespace UnityEngine
             Time.time = 0; frameCount = 0;
             Input.EndFrame();
             Application.openedURLs.Clear();
+            iPhoneKeyboard.current = null;
         }
 
         /// <summary>Keeps the object out of the scene, as a prefab to instantiate.</summary>
