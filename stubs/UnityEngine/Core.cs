@@ -43,7 +43,6 @@ namespace UnityEngine
         public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         internal bool InScene => Alive && (transform.parent is null ? !prefab : transform.parent.gameObject.InScene);
         public Renderer renderer => GetComponent<Renderer>();
-        public void SetActive(bool value) => activeSelf = value;
 
         public T AddComponent<T>() where T : Component, new() => (T)Attach(new T());
         internal Component Attach(Component c) { c.gameObject = this; components.Add(c); return c; }
@@ -90,8 +89,6 @@ namespace UnityEngine
 
         internal void Link(Transform value) { parentTransform?.children.Remove(this); parentTransform = value; value?.children.Add(this); }
         public Vector3 lossyScale => parentTransform is null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public Transform Find(string childName) => children.FirstOrDefault(c => c.name == childName);
         public void Translate(float x, float y, float z) => position += rotation * new Vector3(x, y, z);
     }
