@@ -105,10 +105,12 @@ namespace UnityEngine
             return d.x < reach.x && d.y < reach.y && d.z < reach.z;
         }
 
-        // Holds the point seen along z: within the box's half extents (its size times the object's scale).
-        internal bool Holds(Vector3 point)
+        internal bool Holds(Vector3 point) => Covers(transform, Center, size, point);
+
+        // The point seen along z is within the box's half extents (its size times the object's scale).
+        internal static bool Covers(Transform box, Vector3 centre, Vector3 boxSize, Vector3 point)
         {
-            Vector3 d = Abs(Center - point), half = Half;
+            Vector3 d = Abs(centre - point), half = Abs(Vector3.Scale(boxSize, box.lossyScale)) * 0.5f;
             return d.x <= half.x && d.y <= half.y;
         }
 
@@ -121,11 +123,7 @@ namespace UnityEngine
     public class Collider2D : Component
     {
         public Vector2 size = Vector2.one;
-        internal bool Contains(Vector2 point)
-        {
-            Vector3 d = Collider.Abs(transform.position - point), half = Collider.Abs(Vector3.Scale(size, transform.lossyScale)) * 0.5f;
-            return d.x <= half.x && d.y <= half.y;
-        }
+        internal bool Contains(Vector2 point) => Collider.Covers(transform, transform.position, size, point);
     }
 
     public sealed class BoxCollider2D : Collider2D { }

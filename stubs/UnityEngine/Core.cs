@@ -112,6 +112,7 @@ namespace UnityEngine
         static readonly List<Routine> routines = new List<Routine>();
         static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
         static int frameCount;
+        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         /// <summary>Exceptions thrown by the scripts; as in Unity they are logged and the frame goes on.</summary>
         public static readonly List<Exception> errors = new List<Exception>();
 
@@ -119,7 +120,7 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Active => objects.Where(o => o.InScene && o.activeInHierarchy);
         public static IEnumerable<GameObject> SceneObjects => objects.Where(o => o.InScene).ToList();
-        internal static IEnumerable<T> All<T>() where T : Component => Active.SelectMany(o => o.components.OfType<T>()).ToList();
+        internal static List<T> All<T>() where T : Component => Active.SelectMany(o => o.components.OfType<T>()).ToList();
 
         /// <summary>Empties the scene and the clock, for a new scene.</summary>
         public static void Reset()
@@ -168,7 +169,9 @@ namespace UnityEngine
         // Unity finds the messages by name on each script.
         static void Send(MonoBehaviour s, string message, params object[] args)
         {
-            var method = s.GetType().GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            var key = (s.GetType(), message);
+            if (!messages.TryGetValue(key, out var method))
+                messages[key] = method = s.GetType().GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
             if (method == null || !s.Alive || !s.gameObject.activeInHierarchy) return;
             try { method.Invoke(s, method.GetParameters().Length == 0 ? null : args); }
             catch (TargetInvocationException e) { Log(e.InnerException); }
@@ -195,7 +198,7 @@ namespace UnityEngine
 
         static void Collide()
         {
-            var boxes = All<BoxCollider>().ToList();
+            var boxes = All<BoxCollider>();
             var now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
