@@ -42,12 +42,14 @@ public sealed class Host
         }
     }
 
-    // The mouse over the object, in screen coordinates.
+    // The mouse over the object, in screen coordinates; a mouse points only within the screen.
     bool Aim(string name)
     {
         var target = GameObject.Find(name);
         if (target == null) { output.WriteLine("no object named " + name); return false; }
-        Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
+        var point = Camera.main.WorldToScreenPoint(target.transform.position);
+        if (point.x < 0 || point.x > Screen.width || point.y < 0 || point.y > Screen.height) { output.WriteLine(name + " is off screen"); return false; }
+        Input.mousePosition = point;
         return true;
     }
 

@@ -96,8 +96,9 @@ public static class Scene
         goat.playSpeed = 0.08f;
         goat.isGoat = true;
         goat.bobLocations = new[] { 0, 0.05f, 0.1f, 0.05f, 0, -0.05f };
-        Picture("Body", 0, 0, player, "BillyBody");
+        Picture("Body", 0, 0, player, "BillyBody").AddComponent<b>();
         var bow = Picture("Bow", 0.3f, 0, player, "BillyBow").AddComponent<Animate>();
+        bow.gameObject.AddComponent<b>().sortingLayer = 5;
         bow.images = Arts("Bow", 4);
         bow.isBowStuff = true;
         var bullet = Picture("Bullet", -4, lanes[1], null, "Bullet");
@@ -115,7 +116,15 @@ public static class Scene
         guards.lanePositions = lanes;
         guards.laneScales = laneScales;
         guards.guardColours = new[] { white };
-        guards.spawnedGuards = new List<GameObject> { (GameObject)Object.Instantiate(guardPrefab, new Vector3(-10, lanes[1], 0), Quaternion.identity) };
+        var guard = (GameObject)Object.Instantiate(guardPrefab, new Vector3(-10, lanes[1], 0), Quaternion.identity);
+        guards.spawnedGuards = new List<GameObject> { guard };
+        Picture("GuardShadow", 0, lanes[1] - 0.6f).AddComponent<FollowItsEnemy>().whichObject = guard;
+
+        // A wall drifting left, and a score popup that fades.
+        var wall = Picture("Wall", 10, 0).AddComponent<Animate>();
+        wall.loop = false;
+        wall.isWall = true;
+        Text("ScorePopup", -5, 0, null, "+1").gameObject.AddComponent<FadeScore>();
 
         var game = Make("GameManager", 0, 0).AddComponent<GameManager>();
         game.scoreText = Text("Score", 7, 4.3f, null, "0");

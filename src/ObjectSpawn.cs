@@ -39,8 +39,8 @@ public class ObjectSpawn : MonoBehaviour
                     if (objectSpawnSpeed > 1)
                         objectSpawnSpeed -= objectSpawnSpeed * 0.02f;
 
-                    // An int range gives 0 or 1, and 0 flips the object 180° around y and reverses
-                    // its travel.
+                    // An int range gives 0 or 1, and 0 flips the object 180° around y. It faces the
+                    // other way but keeps travelling left.
                     var whichDirection = UnityEngine.Random.Range(0, 2);
 
                     var whichLane = UnityEngine.Random.Range(0, 3);

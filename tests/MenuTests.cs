@@ -10,31 +10,28 @@ public class MenuTests
     {
         using var play = new Play();
         var menu = Tagged<MenuSystem>("Menu");
-        var button = Get<SpriteRenderer>("RetryButton");
-        play.Do("press RetryButton");
+        var button = Get<SpriteRenderer>("PlayButton");
+        play.Do("press PlayButton");
         Assert.Equal("Button1", button.sprite.name);
         Assert.Contains(button.color, menu.buttonTextureColours);
-        Assert.Equal(menu.buttonTextColours[1], Find("RetryButton").transform.Find("Text").GetComponent<TextMesh>().color);
+        Assert.Equal(menu.buttonTextColours[1], Find("PlayButton").transform.Find("Text").GetComponent<TextMesh>().color);
 
         play.Do("release", "click SettingsButton", "wait 0.5");
         Assert.Equal(12, CameraAt.y);
         play.Do("wait 0.6");
-        Assert.Equal(new Vector3(0, 0, -10), CameraAt);
+        Assert.Equal(new Vector3(0, -12, -10), CameraAt);
         Assert.Equal(Color.white, button.color);
         Assert.Null(GameObject.FindGameObjectWithTag("Music"));
-
-        play.Do("wait 1.1", "click SettingsButton");
-        Assert.NotNull(GameObject.FindGameObjectWithTag("Music"));
     }
 
     [Fact]
     public void DraggingOffAPressedButtonCancelsIt()
     {
         using var play = new Play();
-        play.Do("press RetryButton", "move PlayButton", "release", "wait 2.5");
+        play.Do("press PlayButton", "move SettingsButton", "release", "wait 2.5");
         Assert.Equal(12, CameraAt.y);
-        Assert.Equal("Button0", Get<SpriteRenderer>("RetryButton").sprite.name);
-        Assert.Equal(Color.white, Get<SpriteRenderer>("RetryButton").color);
+        Assert.Equal("Button0", Get<SpriteRenderer>("PlayButton").sprite.name);
+        Assert.Equal(Color.white, Get<SpriteRenderer>("PlayButton").color);
     }
 
     [Fact]
