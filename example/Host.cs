@@ -48,10 +48,12 @@ public sealed class Host
         var target = GameObject.Find(name);
         if (target == null) { output.WriteLine("no object named " + name); return false; }
         var point = Camera.main.WorldToScreenPoint(target.transform.position);
-        if (point.x < 0 || point.x > Screen.width || point.y < 0 || point.y > Screen.height) { output.WriteLine(name + " is off screen"); return false; }
+        if (!OnScreen(point)) { output.WriteLine(name + " is off screen"); return false; }
         Input.mousePosition = point;
         return true;
     }
+
+    static bool OnScreen(Vector3 point) => point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height;
 
     void Mouse(bool pressed) { Input.SetMouseButton(pressed); frame(); }
 
@@ -61,13 +63,10 @@ public sealed class Host
         var music = camera.GetComponent<AudioSource>();
         output.WriteLine("camera " + camera.transform.position);
         output.WriteLine($"music {music.clip?.name} volume {music.volume:0.##} {(music.isPlaying ? "playing" : "stopped")}");
-        var low = camera.ViewportToWorldPoint(Vector3.zero);
-        var high = camera.ViewportToWorldPoint(Vector3.one);
         foreach (var o in Engine.SceneObjects.Where(o => o.activeInHierarchy))
         {
             var text = o.GetComponent<TextMesh>();
-            var p = o.transform.position;
-            if (text != null && text.text != "" && p.x >= low.x && p.x <= high.x && p.y >= low.y && p.y <= high.y)
+            if (text != null && text.text != "" && OnScreen(camera.WorldToScreenPoint(o.transform.position)))
                 output.WriteLine($"text {o.name}: {text.text.Replace("\n", " ")}");
         }
         output.WriteLine("prefs " + string.Join(", ", PlayerPrefs.All));
