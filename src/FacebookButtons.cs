@@ -92,10 +92,11 @@ public partial class FacebookButtons : MonoBehaviour
             }
             else { if (currentHit != null) { ((SpriteRenderer)(currentHit.GetComponent(typeof(SpriteRenderer)))).sprite = buttonTextures[0]; } rolling = false; }
         }
+        // While a press is held, the pressed button stays currentHit.
         var hit2 = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
         if (hit2.transform != null)
         {
-            if (buttonObjects.Contains(hit2.transform.gameObject))
+            if (buttonObjects.Contains(hit2.transform.gameObject) && !hitting)
             {
                 currentHit = hit2.transform.gameObject;
                 ((SpriteRenderer)(currentHit.GetComponent(typeof(SpriteRenderer)))).sprite = buttonTextures[1];

@@ -55,11 +55,12 @@ public partial class FirstLoadPlayer : MonoBehaviour
             if (newString != string.Empty)
             {
                 print("The player's global ID is: " + newString);
-                // Any reply other than "failed" is parsed as an integer. A non-numeric reply
-                // throws, and then loading is never cleared.
-                if (newString != "failed")
+                // Only a numeric reply is kept as the ID; "failed" or any other text leaves none,
+                // so the next launch registers again.
+                int id;
+                if (newString != "failed" && int.TryParse(newString, out id))
                 {
-                    PlayerPrefs.SetInt("PlayerID", int.Parse(newString));
+                    PlayerPrefs.SetInt("PlayerID", id);
                 }
             }
             else { print("Nothing back"); }

@@ -182,8 +182,8 @@ public partial class Leaderboard : MonoBehaviour {
 						upAndDown[1].GetComponent<SpriteRenderer>().color = Color.white;
 						upAndDown[1].GetComponent<SpriteRenderer>().sprite = hitTextures[0];
 						if(playersRank > amountOfLeaders - 9) {
-							upAndDownCount = amountOfLeaders - 9;
-							CreateTexts(amountOfLeaders - 9);
+							upAndDownCount = Mathf.Max(0, amountOfLeaders - 9);
+							CreateTexts(upAndDownCount);
 						}
 						else {
 							upAndDownCount = playersRank - 1;
@@ -338,8 +338,9 @@ public partial class Leaderboard : MonoBehaviour {
 			string newString = playerURLGet.text;
 			if(newString != string.Empty) {
 				print("The player's global ID is: " + newString);
-				if(newString != "failed")
-					PlayerPrefs.SetInt("PlayerID", int.Parse(newString));
+				int newID;
+				if(newString != "failed" && int.TryParse(newString, out newID))
+					PlayerPrefs.SetInt("PlayerID", newID);
 			}
 			else 
 				print ("Nothing back");
@@ -413,8 +414,8 @@ public partial class Leaderboard : MonoBehaviour {
 		int leaderPosition1 = int.Parse(leaderSplitPlayers[2]);
 		leaderScore[0].GetComponent<TextMesh>().text = leaderPosition1.ToString("n0");
 	
-		//Populate the other leader rows
-		for (int i=0; i<8; i++) {					
+		//Populate the other leader rows, as many as the board holds
+		for (int i=0; i<8 && i + whichRow < amountOfLeaders - 1; i++) {					
 			string[] leaderSplitA = leaderSplit[i + whichRow].Split('|');
 
 			//Highlight you in the row

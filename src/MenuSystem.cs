@@ -144,7 +144,7 @@ public partial class MenuSystem : MonoBehaviour
                     if (buttonObjects.Contains(hitChecker.transform.gameObject) == true)
                     {
                         // Pressing any menu button closes a panel that is already open, and clears
-                        // every button's highlight first.
+                        // every button's highlight first. A type 0 press also disarms the toggle.
                         if (spawnedObjectCurrent != null)
                         {
                             ResetButtonsAll();
@@ -179,6 +179,9 @@ public partial class MenuSystem : MonoBehaviour
                                 switchUp = 0;
                             }
                         }
+
+                        else
+                            switchUp = 0;
 
                     }
 
@@ -372,6 +375,9 @@ public partial class MenuSystem : MonoBehaviour
                     (animationOpening.GetComponent(typeof(Animate)) as Animate).loop = true;
 
                     clickToSkip.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(0.8f, 0.05f, 10));
+
+                    // Arms the opening for click-to-skip; input stays locked until the fade clears.
+                    canDestroy = true;
                 }
 
                 if (whichHit == 4)
@@ -443,15 +449,11 @@ public partial class MenuSystem : MonoBehaviour
 
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
 
-            // Unlocks input. Only a transition from button 0 arms the opening animation for
-            // click-to-skip.
+            // Unlocks input.
             if (alpha == 0)
             {
                 fading2 = false;
                 cannotMove = false;
-
-                if (whichHit == 0)
-                    canDestroy = true;
             }
         }
     }

@@ -115,9 +115,13 @@ public class MoreGamesManager : MonoBehaviour
 						string iconUrlGet = splitIndividualGame[3];
 						WWW www2 = new WWW(iconUrlGet);
 						yield return www2;
-						Texture2D myTexture = www2.texture;
-						byte[] bytes = myTexture.EncodeToPNG();
-						File.WriteAllBytes(Application.persistentDataPath + "/MoreGameIcon" + int.Parse(splitIndividualGame[0]) + ".png", bytes);
+						if (string.IsNullOrEmpty(www2.error))
+						{
+							Texture2D myTexture = www2.texture;
+							byte[] bytes = myTexture.EncodeToPNG();
+							File.WriteAllBytes(Application.persistentDataPath + "/MoreGameIcon" + int.Parse(splitIndividualGame[0]) + ".png", bytes);
+							Destroy(myTexture);
+						}
 						if (int.Parse(splitIndividualGame[2]) > PlayerPrefs.GetInt("MoreGamesAmountOfNewGames"))
 						{
 							PlayerPrefs.SetInt("MoreGamesAmountOfNewGames", int.Parse(splitIndividualGame[2]));
@@ -180,10 +184,13 @@ public class MoreGamesManager : MonoBehaviour
 					tempGame.transform.parent = moreGamesParent.transform;
 					WWW wwwDisplay = new WWW("file://" + Application.persistentDataPath + "/MoreGameIcon" + int.Parse(splitIndividualGame[0]) + ".png");
 					yield return wwwDisplay;
-					Texture2D myTextureDisplay = wwwDisplay.texture;
-					Rect rect2 = new Rect(0f, 0f, myTextureDisplay.width, myTextureDisplay.height);
-					Sprite sprite2 = Sprite.Create(myTextureDisplay, rect2, new Vector2(0.5f, 0.5f));
-					((SpriteRenderer)tempGame.transform.Find("Icon").GetComponent(typeof(SpriteRenderer))).sprite = sprite2;
+					if (string.IsNullOrEmpty(wwwDisplay.error))
+					{
+						Texture2D myTextureDisplay = wwwDisplay.texture;
+						Rect rect2 = new Rect(0f, 0f, myTextureDisplay.width, myTextureDisplay.height);
+						Sprite sprite2 = Sprite.Create(myTextureDisplay, rect2, new Vector2(0.5f, 0.5f));
+						((SpriteRenderer)tempGame.transform.Find("Icon").GetComponent(typeof(SpriteRenderer))).sprite = sprite2;
+					}
 					if (splitIndividualGame[8] == "-1")
 					{
 						currentPlayersObject[newGame].text = "Like and follow on Facebook!";

@@ -81,4 +81,18 @@ public class MoreGamesTests : IClassFixture<Server>
         }
         finally { server.Start(); }
     }
+
+    [Fact]
+    public void AnIconThatFailsToDownloadIsNeitherKeptNorShown()
+    {
+        server.Answer(("getGames.php", "2|Radial Champ|1|http://www.publisher.example/moregamesroot/icons/2.png|-|-|http://store.example/radial-champ|0|0|1~"));
+        try
+        {
+            using var play = new Play();
+            Open(play);
+            Assert.False(File.Exists(Path.Combine(play.dataPath, "MoreGameIcon2.png")));
+            Assert.Equal("Icon", Find("1").transform.parent.Find("Icon").GetComponent<SpriteRenderer>().sprite.name);
+        }
+        finally { server.Stop(); server.Start(); }
+    }
 }

@@ -106,6 +106,25 @@ public class OnlineTests : IClassFixture<Server>
     }
 
     [Fact]
+    public void AReplyThatIsNoIdEndsTheRegistrationAndAShortBoardShowsItsRows()
+    {
+        server.Answer(("firstplayerload.php", "Too many players"), ("getLargeSingleLeader.php", "2|KID|10~1|ROCKY|20/2|KID|10/"));
+        try
+        {
+            using (var play = new Play())
+            {
+                Registered();
+                Assert.False(PlayerPrefs.HasKey("PlayerID"));
+            }
+            using var again = new Play(prefs: () => PlayerPrefs.SetInt("PlayerID", 2));
+            OpenBoard(again);
+            again.Do("click You");
+            Assert.Equal(("2nd", "KID", "10", ""), (Text("Rank2"), Text("Name2"), Text("Points2"), Text("Rank3")));
+        }
+        finally { server.Stop(); server.Start(); }
+    }
+
+    [Fact]
     public void ChangedNameKeepsSevenLettersAndUpdatesTheServerAndAnEmptyOneKeepsTheOld()
     {
         using var play = new Play();

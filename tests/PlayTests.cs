@@ -127,6 +127,11 @@ public class PlayTests
         x = guard.transform.position.x;
         Engine.Frame();
         Assert.Equal(Time.deltaTime + 0.15f, guard.transform.position.x - x, 4);
+        x = guard.transform.position.x;
+        Time.deltaTime = 1f / 30;
+        Engine.Frame();
+        Time.deltaTime = 1f / 60;
+        Assert.Equal(2 * (Time.deltaTime + 0.15f), guard.transform.position.x - x, 4);
         guard.transform.position = new Vector3(11.99f, 0, 0);
         Run(0.1f);
         Assert.True(guard == null);

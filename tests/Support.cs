@@ -1,10 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using UnityEngine;
 using Xunit;
 
@@ -71,5 +73,19 @@ public sealed class Server : IDisposable
     public void Start() { app = GameServer.Create(new[] { "--urls", "http://127.0.0.1:" + Play.Port }); app.StartAsync().Wait(); }
     public void Stop() { app.StopAsync().Wait(); ((IDisposable)app).Dispose(); }
     public void Dispose() => Stop();
+
+    /// <summary>In the stand-in's place until it starts again: each named file gets its text, the rest 404.</summary>
+    public void Answer(params (string file, string text)[] answers)
+    {
+        Stop();
+        app = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:" + Play.Port });
+        app.Run(async context =>
+        {
+            var answer = answers.FirstOrDefault(a => a.file == Path.GetFileName(context.Request.Path.Value));
+            if (answer.file == null) context.Response.StatusCode = 404;
+            else await context.Response.WriteAsync(answer.text);
+        });
+        app.StartAsync().Wait();
+    }
     public static string Get(string file) => new System.Net.Http.HttpClient().GetStringAsync($"http://127.0.0.1:{Play.Port}/{file}").Result;
 }

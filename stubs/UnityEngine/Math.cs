@@ -100,6 +100,7 @@ namespace UnityEngine
         public static float Clamp01(float value) => Clamp(value, 0, 1);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static int Max(int a, int b) => a > b ? a : b;
     }
 
     public static class Random
