@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -53,11 +52,11 @@ public class MoreGamesManager : MonoBehaviour
 				{
 					Application.OpenURL("http://www.publisher.example/games");
 				}
-				else if ((string)RuntimeServices.Coerce(raycastHit2D.transform.gameObject.tag, typeof(string)) == "MoreGamesButton")
+				else if (raycastHit2D.transform.gameObject.tag == "MoreGamesButton")
 				{
-					string[] array = PlayerPrefs.GetString(RuntimeServices.op_Addition("MoreGamesEntire", raycastHit2D.transform.gameObject.name)).Split('|');
+					string[] array = PlayerPrefs.GetString("MoreGamesEntire" + raycastHit2D.transform.gameObject.name).Split('|');
 					( (SpriteRenderer)raycastHit2D.transform.gameObject.GetComponent(typeof(SpriteRenderer))).color = colourPress;
-					Application.OpenURL((string)RuntimeServices.Coerce(array[6], typeof(string)));
+					Application.OpenURL(array[6]);
 					StartCoroutine_Auto(AddOne(int.Parse(array[0])));
 				}
 			}
@@ -89,7 +88,7 @@ public class MoreGamesManager : MonoBehaviour
 		yield return hs_get;
 		if (!string.IsNullOrEmpty(hs_get.error))
 		{
-			MonoBehaviour.print("There was an error retrieving games: " + hs_get.error);
+			print("There was an error retrieving games: " + hs_get.error);
 		}
 		else
 		{
@@ -241,7 +240,7 @@ public class MoreGamesManager : MonoBehaviour
 		yield return hs_get;
 		if (!string.IsNullOrEmpty(hs_get.error))
 		{
-			MonoBehaviour.print(RuntimeServices.op_Addition("There was an error retrieving games: ", hs_get.error));
+			print("There was an error retrieving games: " + hs_get.error);
 			currentPlayersObject[objectnum].text = "Get the game on Google Play!";
 			yield break;
 		}
@@ -261,7 +260,7 @@ public class MoreGamesManager : MonoBehaviour
 		yield return hs_get;
 		if (!string.IsNullOrEmpty(hs_get.error))
 		{
-			MonoBehaviour.print(RuntimeServices.op_Addition("There was an error retrieving games: ", hs_get.error));
+			print("There was an error retrieving games: " + hs_get.error);
 		}
 	}
 
