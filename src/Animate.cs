@@ -132,7 +132,7 @@ public partial class Animate : MonoBehaviour
             var guiColor = GUI.color;
             guiColor.a = alpha2;
             GUI.color = guiColor;
-            GUI.depth = (int)drawDepth;
+            GUI.depth = drawDepth;
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
             // Once the screen is fully black, the game state is reset behind it: music, camera
             // height, menu reset, player start and the background scrolls. Only after that does it
@@ -165,7 +165,7 @@ public partial class Animate : MonoBehaviour
             var guiColor = GUI.color;
             guiColor.a = alpha2;
             GUI.color = guiColor;
-            GUI.depth = (int)drawDepth;
+            GUI.depth = drawDepth;
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
             if (alpha2 == 0)
             {

@@ -43,7 +43,7 @@ public partial class BackgroundScroll : MonoBehaviour
             if (offset[0] > 1)
             {
                 float leftOver = offset[0] - 1;
-                offset[0] = 0 + leftOver;
+                offset[0] = leftOver;
             }
             GetComponent<Renderer>().material.SetTextureOffset("_MainTex", offset);
         }

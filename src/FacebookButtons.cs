@@ -73,7 +73,6 @@ public partial class FacebookButtons : MonoBehaviour
     public virtual void Update()
     {
 
-        bool hitCheckTrue = true;
 
 
         // When the cursor leaves the highlighted button, its sprite is set back to normal.
@@ -117,7 +116,7 @@ public partial class FacebookButtons : MonoBehaviour
                         whichHit = buttonObjects.IndexOf(currentHit);
                         ((SpriteRenderer)(currentHit.GetComponent(typeof(SpriteRenderer)))).sprite = buttonTextures[1];
                         ((SpriteRenderer)(currentHit.GetComponent(typeof(SpriteRenderer)))).color = buttonTextureColours[Random.Range(0, buttonTextureColours.Length)];
-                        ((SpriteRenderer)(((Transform)currentHit.transform.Find("Text")).GetComponent(typeof(SpriteRenderer)))).color = buttonTextColours[1];
+                        ((SpriteRenderer)(currentHit.transform.Find("Text").GetComponent(typeof(SpriteRenderer)))).color = buttonTextColours[1];
                         PlaySound(buttonPressSound);
                         hitting = true;
                         // Type 1 buttons toggle. The first press arms them, and the second press
@@ -148,7 +147,7 @@ public partial class FacebookButtons : MonoBehaviour
 
 
         // For a pressed type 0 button, dragging off it before release cancels the press.
-        if ((hitting == hitCheckTrue) && (buttonType[whichHit] == 0) && (!fading1) && (!fading2)) //Rollover
+        if (hitting && (buttonType[whichHit] == 0) && (!fading1) && (!fading2)) //Rollover
         {
             var hit3 = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
             if (hit3.transform != null)
@@ -165,7 +164,7 @@ public partial class FacebookButtons : MonoBehaviour
 
         // Type 0 buttons act on release. Index 0 opens a link, and any other index starts a fade
         // to another camera position.
-        if ((Input.GetMouseButtonUp(0)) && (hitting == hitCheckTrue) && (buttonType[whichHit] == 0))
+        if ((Input.GetMouseButtonUp(0)) && hitting && (buttonType[whichHit] == 0))
         {
             if (whichHit == 0)
             {
@@ -206,7 +205,7 @@ public partial class FacebookButtons : MonoBehaviour
             var guiColor = GUI.color;
             guiColor.a = alpha;
             GUI.color = guiColor;
-            GUI.depth = (int)drawDepth;
+            GUI.depth = drawDepth;
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
             if (alpha == 1)
             {
@@ -235,7 +234,7 @@ public partial class FacebookButtons : MonoBehaviour
             var guiColor = GUI.color;
             guiColor.a = alpha;
             GUI.color = guiColor;
-            GUI.depth = (int)drawDepth;
+            GUI.depth = drawDepth;
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
             if (alpha == 0)
             {
@@ -260,7 +259,7 @@ public partial class FacebookButtons : MonoBehaviour
         {
             ((SpriteRenderer)(currentHit.GetComponent(typeof(SpriteRenderer)))).sprite = buttonTextures[0];
 
-            ((SpriteRenderer)(((Transform)currentHit.transform.Find("Text")).GetComponent(typeof(SpriteRenderer)))).color = buttonTextColours[0];
+            ((SpriteRenderer)(currentHit.transform.Find("Text").GetComponent(typeof(SpriteRenderer)))).color = buttonTextColours[0];
 
             ((SpriteRenderer)(currentHit.GetComponent(typeof(SpriteRenderer)))).color = Color.white;
 

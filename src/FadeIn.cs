@@ -47,7 +47,6 @@ public partial class FadeIn : MonoBehaviour
     public virtual IEnumerator NewPlayer()
     {
         var addPlayer = "http://www.games.example/smallgamesroot/billybob/newPlayer.php?sk=YOUR_SECRET_KEY&dev=1";
-        addPlayer = "http://www.games.example/smallgamesroot/billybob/newPlayer.php?sk=YOUR_SECRET_KEY&dev=1";
 
         var hs_get = new WWW(addPlayer);
 

@@ -360,9 +360,8 @@ public partial class Leaderboard : MonoBehaviour {
 			ClearTexts();
 
 			//Get PlayerID URL
-			string highscore_url = whichURL;
 			int id = PlayerPrefs.GetInt("PlayerID");
-			string playerURLSingle = highscore_url + "id=" + id;
+			string playerURLSingle = whichURL + "id=" + id;
 
 			//Load scores from the website's database table depending on which function is called
 			WWW hs_get = new WWW (playerURLSingle);
@@ -501,9 +500,8 @@ public partial class Leaderboard : MonoBehaviour {
 		string tempToEncrypt = n + "ok99" + id + "dsf4" + t + "ss2" + sk + "sdd33" ;
 		string md = md5functions.Md5Sum(tempToEncrypt);	
 		
-		string playerAddURL = updatePlayerURL;	
-		string playerURLSetup = playerAddURL + "n=" + WWW.EscapeURL(n) + "&id=" + id+ "&t=" + t + "&sk=" + sk + "&md=" + md;
-		print(playerAddURL);
+		string playerURLSetup = updatePlayerURL + "n=" + WWW.EscapeURL(n) + "&id=" + id+ "&t=" + t + "&sk=" + sk + "&md=" + md;
+		print(updatePlayerURL);
 		WWW playerURLGet = new WWW (playerURLSetup);
 		yield return playerURLGet;		
 		

@@ -96,8 +96,6 @@ public partial class MenuSystem : MonoBehaviour
 
     public virtual void Update()
     {
-        var fades = true;
-
         // This is applied once in Update rather than in Start, and the flag is then cleared so
         // later toggles are not overwritten.
         if (musicAwake)
@@ -269,7 +267,7 @@ public partial class MenuSystem : MonoBehaviour
 
         // While a type 0 button is held, dragging off it cancels the press, before release can
         // start a fade.
-        if (hitting == fades)
+        if (hitting)
         {
             if (buttonType[whichHit] == 0 && fading1 == false && fading2 == false)
             {
@@ -289,7 +287,7 @@ public partial class MenuSystem : MonoBehaviour
         // A fade starts on release only if the press was still held on a type 0 button.
         if (Input.GetMouseButtonUp(0) == true)
         {
-            if (hitting == fades)
+            if (hitting)
             {
                 if (buttonType[whichHit] == 0)
                 {
@@ -345,11 +343,9 @@ public partial class MenuSystem : MonoBehaviour
             alpha += 1 * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
 
-            float ALPHA = alpha;
-
             Color GUIColor = GUI.color;
 
-            GUIColor.a = ALPHA;
+            GUIColor.a = alpha;
             GUI.color = GUIColor;
 
             GUI.depth = drawDepth;
@@ -382,10 +378,9 @@ public partial class MenuSystem : MonoBehaviour
 
                 if (whichHit == 4)
                 {
-                    var yPosition = 12;
-                    var xPosition = GameObject.FindGameObjectWithTag("Platforms").transform.position;
-                    xPosition.y = yPosition;
-                    GameObject.FindGameObjectWithTag("Platforms").transform.position = xPosition;
+                    var platformsPosition = GameObject.FindGameObjectWithTag("Platforms").transform.position;
+                    platformsPosition.y = 12;
+                    GameObject.FindGameObjectWithTag("Platforms").transform.position = platformsPosition;
 
                     PlayerPrefs.SetInt("ShowAd", 1);
 
@@ -409,19 +404,17 @@ public partial class MenuSystem : MonoBehaviour
                     (animationOpening.GetComponent(typeof(Animate)) as Animate).loop = false;
                     (animationOpening.GetComponent(typeof(Animate)) as Animate).i = 0;
 
-                    var yPosition = 0;
-                    var xPosition = Camera.main.transform.position;
-                    xPosition.y = yPosition;
-                    Camera.main.transform.position = xPosition;
+                    var position = Camera.main.transform.position;
+                    position.y = 0;
+                    Camera.main.transform.position = position;
 
                     (GameObject.FindGameObjectWithTag("Menu").GetComponent(typeof(MenuSystem)) as MenuSystem).ResetGame();
 
                     (GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(PlayerController)) as PlayerController).playingGame = true;
 
-                    yPosition = 0;
-                    xPosition = GameObject.FindGameObjectWithTag("Platforms").transform.position;
-                    xPosition.y = yPosition;
-                    GameObject.FindGameObjectWithTag("Platforms").transform.position = xPosition;
+                    position = GameObject.FindGameObjectWithTag("Platforms").transform.position;
+                    position.y = 0;
+                    GameObject.FindGameObjectWithTag("Platforms").transform.position = position;
 
                     (GameObject.FindGameObjectWithTag("Bkground").GetComponent(typeof(BackgroundScroll)) as BackgroundScroll).isScrolling = true;
                     (GameObject.FindGameObjectWithTag("MidGround").GetComponent(typeof(BackgroundScroll)) as BackgroundScroll).isScrolling = true;
@@ -438,11 +431,9 @@ public partial class MenuSystem : MonoBehaviour
             alpha -= 1 * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
 
-            float ALPHA = alpha;
-
             Color GUIColor = GUI.color;
 
-            GUIColor.a = ALPHA;
+            GUIColor.a = alpha;
             GUI.color = GUIColor;
 
             GUI.depth = drawDepth;

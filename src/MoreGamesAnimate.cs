@@ -21,7 +21,7 @@ public class MoreGamesAnimate : MonoBehaviour
 		if (loop)
 		{
 			playTimer = playTimer - Time.deltaTime;
-			if (!(playTimer >= 0.0))
+			if (playTimer < 0)
 			{
 				playTimer = playSpeed;
 				i++;

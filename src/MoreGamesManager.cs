@@ -38,7 +38,7 @@ public class MoreGamesManager : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
 			touchY = Input.mousePosition.y;
-			LayerMask layerMask = (LayerMask)256;
+			LayerMask layerMask = 256;
 			RaycastHit2D raycastHit2D = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 100f, layerMask);
 			if (raycastHit2D.transform != null)
 			{
@@ -77,7 +77,7 @@ public class MoreGamesManager : MonoBehaviour
 		{
 			float num = Input.mousePosition.y - touchY;
 			moreGamesParent.transform.position = new Vector3(moreGamesParent.transform.position.x, Mathf.Lerp(moreGamesParent.transform.position.y, moreGamesParent.transform.position.y + num, Time.deltaTime * 0.05f), moreGamesParent.transform.position.z);
-			moreGamesParent.transform.position = new Vector3(moreGamesParent.transform.position.x, Mathf.Clamp(moreGamesParent.transform.position.y, transform.position.y, 0f - maxY), moreGamesParent.transform.position.z);
+			moreGamesParent.transform.position = new Vector3(moreGamesParent.transform.position.x, Mathf.Clamp(moreGamesParent.transform.position.y, transform.position.y, -maxY), moreGamesParent.transform.position.z);
 		}
 	}
 
@@ -150,7 +150,7 @@ public class MoreGamesManager : MonoBehaviour
 			{
 				if (int.Parse(splitIndividualGame[9]) == 1)
 				{
-					GameObject tempGame = (GameObject)Instantiate(gameObjectPrefab, new Vector3(transform.position.x, transform.position.y - (float)currentRow * 2.3f, 0f), transform.rotation);
+					GameObject tempGame = (GameObject)Instantiate(gameObjectPrefab, new Vector3(transform.position.x, transform.position.y - currentRow * 2.3f, 0f), transform.rotation);
 					Transform tempName = tempGame.transform.Find("Icon");
 					((TextMesh)tempName.transform.Find("Name").GetComponent(typeof(TextMesh))).text = splitIndividualGame[1];
 					((TextMesh)tempName.transform.Find("Name").GetComponent(typeof(TextMesh))).color = nameColours[Random.Range(0, nameColours.Length)];
@@ -226,7 +226,7 @@ public class MoreGamesManager : MonoBehaviour
 			}
 			else
 			{
-				maxY = -1.021308f - (float)(actualAmountOfGames - 4) * 2.294214f - transform.position.y;
+				maxY = -1.021308f - (actualAmountOfGames - 4) * 2.294214f - transform.position.y;
 			}
 		}
 		Destroy(loadingObject);
@@ -235,8 +235,7 @@ public class MoreGamesManager : MonoBehaviour
 
 	public virtual IEnumerator GetPlayers(string url, int objectnum)
 	{
-		string games_url = url;
-		WWW hs_get = new WWW(games_url);
+		WWW hs_get = new WWW(url);
 		yield return hs_get;
 		if (!string.IsNullOrEmpty(hs_get.error))
 		{

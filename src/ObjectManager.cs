@@ -62,33 +62,33 @@ public class ObjectManager : MonoBehaviour
         if ((GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(PlayerController)) as PlayerController).currentPosition == 0)
         {
             if (whichLane == 0)
-                ((GetComponent(typeof(SpriteRenderer)) as SpriteRenderer) as Renderer).sortingOrder = 6;
+                (GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = 6;
 
             else if (whichLane == 1)
-                ((GetComponent(typeof(SpriteRenderer)) as SpriteRenderer) as Renderer).sortingOrder = 7;
+                (GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = 7;
 
             else if (whichLane == 2)
-                ((GetComponent(typeof(SpriteRenderer)) as SpriteRenderer) as Renderer).sortingOrder = 8;
+                (GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = 8;
         }
 
         else if ((GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(PlayerController)) as PlayerController).currentPosition == 1)
         {
             if (whichLane == 0)
-                ((GetComponent(typeof(SpriteRenderer)) as SpriteRenderer) as Renderer).sortingOrder = 1;
+                (GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = 1;
 
             else if (whichLane == 1)
-                ((GetComponent(typeof(SpriteRenderer)) as SpriteRenderer) as Renderer).sortingOrder = 7;
+                (GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = 7;
 
             else if (whichLane == 2)
-                ((GetComponent(typeof(SpriteRenderer)) as SpriteRenderer) as Renderer).sortingOrder = 8;
+                (GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = 8;
         }
 
         else
         {
-            ((GetComponent(typeof(SpriteRenderer)) as SpriteRenderer) as Renderer).sortingOrder = 6;
+            (GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = 6;
 
             if (whichLane == 1)
-                ((GetComponent(typeof(SpriteRenderer)) as SpriteRenderer) as Renderer).sortingOrder = 1;
+                (GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = 1;
         }
     }
 }
