@@ -23,11 +23,11 @@ public partial class Animate : MonoBehaviour
 
     public AudioClip musicClips;
 
-    bool fading1;
-    bool fading2;
+    bool fadingOut;
+    bool fadingIn;
 
     public Texture2D fadeTexture;
-    float alpha2;
+    float fadeAlpha;
     int drawDepth = -1000;
 
     /// <summary>
@@ -76,7 +76,7 @@ public partial class Animate : MonoBehaviour
                     if ((i > images.Length - 6) && isAnimationCinematic)
                     {
                         loop = false;
-                        fading1 = true;
+                        fadingOut = true;
                     }
 
                 }
@@ -124,23 +124,23 @@ public partial class Animate : MonoBehaviour
 
         // The fade-out is driven by OnGUI, which can run several times per frame, so alpha can
         // rise faster than 1 per second.
-        if (fading1)
+        if (fadingOut)
         {
-            alpha2 += 1.0f * Time.deltaTime;
-            alpha2 = Mathf.Clamp01(alpha2);
+            fadeAlpha += 1.0f * Time.deltaTime;
+            fadeAlpha = Mathf.Clamp01(fadeAlpha);
 
             var guiColor = GUI.color;
-            guiColor.a = alpha2;
+            guiColor.a = fadeAlpha;
             GUI.color = guiColor;
             GUI.depth = drawDepth;
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
             // Once the screen is fully black, the game state is reset behind it: music, camera
             // height, menu reset, player start and the background scrolls. Only after that does it
             // fade back in.
-            if (alpha2 == 1)
+            if (fadeAlpha == 1)
             {
-                fading1 = false;
-                fading2 = true;
+                fadingOut = false;
+                fadingIn = true;
 
 
 
@@ -157,19 +157,19 @@ public partial class Animate : MonoBehaviour
             }
 
         }
-        if (fading2)
+        if (fadingIn)
         {
-            alpha2 -= 1.0f * Time.deltaTime;
-            alpha2 = Mathf.Clamp01(alpha2);
+            fadeAlpha -= 1.0f * Time.deltaTime;
+            fadeAlpha = Mathf.Clamp01(fadeAlpha);
 
             var guiColor = GUI.color;
-            guiColor.a = alpha2;
+            guiColor.a = fadeAlpha;
             GUI.color = guiColor;
             GUI.depth = drawDepth;
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
-            if (alpha2 == 0)
+            if (fadeAlpha == 0)
             {
-                fading2 = false;
+                fadingIn = false;
             }
         }
 

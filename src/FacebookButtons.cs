@@ -16,8 +16,8 @@ public partial class FacebookButtons : MonoBehaviour
 
     public Vector2[] cameraPosition;
 
-    bool fading1;
-    bool fading2;
+    bool fadingOut;
+    bool fadingIn;
 
     public Texture2D fadeTexture;
     float alpha;
@@ -79,10 +79,10 @@ public partial class FacebookButtons : MonoBehaviour
         if (rolling)
         {
 
-            var hit5 = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-            if (hit5.transform != null)
+            var rollHit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+            if (rollHit.transform != null)
             {
-                if (hit5.transform.gameObject != currentHit)
+                if (rollHit.transform.gameObject != currentHit)
                 {
                     if (currentHit != null) { ((SpriteRenderer)(currentHit.GetComponent(typeof(SpriteRenderer)))).sprite = buttonTextures[0]; }
                     rolling = false;
@@ -92,12 +92,12 @@ public partial class FacebookButtons : MonoBehaviour
             else { if (currentHit != null) { ((SpriteRenderer)(currentHit.GetComponent(typeof(SpriteRenderer)))).sprite = buttonTextures[0]; } rolling = false; }
         }
         // While a press is held, the pressed button stays currentHit.
-        var hit2 = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-        if (hit2.transform != null)
+        var hoverHit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+        if (hoverHit.transform != null)
         {
-            if (buttonObjects.Contains(hit2.transform.gameObject) && !hitting)
+            if (buttonObjects.Contains(hoverHit.transform.gameObject) && !hitting)
             {
-                currentHit = hit2.transform.gameObject;
+                currentHit = hoverHit.transform.gameObject;
                 ((SpriteRenderer)(currentHit.GetComponent(typeof(SpriteRenderer)))).sprite = buttonTextures[1];
                 rolling = true;
             }
@@ -147,12 +147,12 @@ public partial class FacebookButtons : MonoBehaviour
 
 
         // For a pressed type 0 button, dragging off it before release cancels the press.
-        if (hitting && (buttonType[whichHit] == 0) && (!fading1) && (!fading2)) //Rollover
+        if (hitting && (buttonType[whichHit] == 0) && (!fadingOut) && (!fadingIn)) //Rollover
         {
-            var hit3 = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-            if (hit3.transform != null)
+            var dragHit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+            if (dragHit.transform != null)
             {
-                if (hit3.transform.gameObject != currentHit)
+                if (dragHit.transform.gameObject != currentHit)
                 {
                     ResetButton();
                 }
@@ -174,7 +174,7 @@ public partial class FacebookButtons : MonoBehaviour
             }
             else
             {
-                fading1 = true;
+                fadingOut = true;
             }
         }
 
@@ -195,7 +195,7 @@ public partial class FacebookButtons : MonoBehaviour
 
     public virtual void OnGUI()
     {
-        if (fading1)
+        if (fadingOut)
         {
             // Input stays blocked until the fade back in has finished.
             cannotMove = true;
@@ -209,8 +209,8 @@ public partial class FacebookButtons : MonoBehaviour
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
             if (alpha == 1)
             {
-                fading1 = false;
-                fading2 = true;
+                fadingOut = false;
+                fadingIn = true;
                 // The camera moves only while the screen is fully covered, so the jump cannot be
                 // seen.
                 Camera.main.transform.position = new Vector3(cameraPosition[whichHit].x, cameraPosition[whichHit].y, -10);
@@ -226,7 +226,7 @@ public partial class FacebookButtons : MonoBehaviour
                 ResetButton();
             }
         }
-        if (fading2)
+        if (fadingIn)
         {
             alpha -= 1.0f * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
@@ -238,7 +238,7 @@ public partial class FacebookButtons : MonoBehaviour
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
             if (alpha == 0)
             {
-                fading2 = false;
+                fadingIn = false;
                 cannotMove = false;
             }
         }

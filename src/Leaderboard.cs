@@ -410,8 +410,8 @@ public partial class Leaderboard : MonoBehaviour {
 
 		leaderName[0].GetComponent<TextMesh>().text = leaderSplitPlayers[1];
 		
-		int leaderPosition1 = int.Parse(leaderSplitPlayers[2]);
-		leaderScore[0].GetComponent<TextMesh>().text = leaderPosition1.ToString("n0");
+		int playerScore = int.Parse(leaderSplitPlayers[2]);
+		leaderScore[0].GetComponent<TextMesh>().text = playerScore.ToString("n0");
 	
 		//Populate the other leader rows, as many as the board holds
 		for (int i=0; i<8 && i + whichRow < amountOfLeaders - 1; i++) {					
@@ -451,8 +451,8 @@ public partial class Leaderboard : MonoBehaviour {
 			}
 
 			
-			int leaderPosition = int.Parse(leaderSplitA[2]);
-			leaderScore[i+1].GetComponent<TextMesh>().text = leaderPosition.ToString("n0");
+			int rowScore = int.Parse(leaderSplitA[2]);
+			leaderScore[i+1].GetComponent<TextMesh>().text = rowScore.ToString("n0");
 
 			if(upAndDownCount == 0) {
 				upAndDown[0].GetComponent<SpriteRenderer>().color = GetComponent<SpriteRenderer>().color;

@@ -24,8 +24,8 @@ public partial class MenuSystem : MonoBehaviour
     GameObject spawnedObjectCurrent;
     int switchUp;
 
-    bool fading1;
-    bool fading2;
+    bool fadingOut;
+    bool fadingIn;
 
     public Texture2D fadeTexture;
     float alpha;
@@ -189,7 +189,7 @@ public partial class MenuSystem : MonoBehaviour
                     if (hitChecker.transform.gameObject == animationOpening && canDestroy == true)
                     {
                         whichHit = 90;
-                        fading1 = true;
+                        fadingOut = true;
                     }
 
                     // Settings slots are null until the panel exists. A click on empty space or on
@@ -269,7 +269,7 @@ public partial class MenuSystem : MonoBehaviour
         // start a fade.
         if (hitting)
         {
-            if (buttonType[whichHit] == 0 && fading1 == false && fading2 == false)
+            if (buttonType[whichHit] == 0 && fadingOut == false && fadingIn == false)
             {
                 RaycastHit2D hitChecker = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 
@@ -291,7 +291,7 @@ public partial class MenuSystem : MonoBehaviour
             {
                 if (buttonType[whichHit] == 0)
                 {
-                    fading1 = true;
+                    fadingOut = true;
 
                     if (whichHit == 0)
                     {
@@ -336,7 +336,7 @@ public partial class MenuSystem : MonoBehaviour
     /// </summary>
     public virtual void OnGUI()
     {
-        if (fading1 == true)
+        if (fadingOut == true)
         {
             cannotMove = true;
 
@@ -355,8 +355,8 @@ public partial class MenuSystem : MonoBehaviour
             // Mathf.Clamp01 guarantees alpha lands exactly on 1, so this equality check does fire.
             if (alpha == 1)
             {
-                fading1 = false;
-                fading2 = true;
+                fadingOut = false;
+                fadingIn = true;
 
                 // The sentinel 90 keeps the camera position, since there is no cameraPosition
                 // entry for it.
@@ -426,7 +426,7 @@ public partial class MenuSystem : MonoBehaviour
             }
         }
 
-        if (fading2 == true)
+        if (fadingIn == true)
         {
             alpha -= 1 * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
@@ -443,7 +443,7 @@ public partial class MenuSystem : MonoBehaviour
             // Unlocks input.
             if (alpha == 0)
             {
-                fading2 = false;
+                fadingIn = false;
                 cannotMove = false;
             }
         }

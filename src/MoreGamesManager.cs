@@ -54,17 +54,17 @@ public class MoreGamesManager : MonoBehaviour
 				}
 				else if (raycastHit2D.transform.gameObject.tag == "MoreGamesButton")
 				{
-					string[] array = PlayerPrefs.GetString("MoreGamesEntire" + raycastHit2D.transform.gameObject.name).Split('|');
+					string[] gameDetails = PlayerPrefs.GetString("MoreGamesEntire" + raycastHit2D.transform.gameObject.name).Split('|');
 					( (SpriteRenderer)raycastHit2D.transform.gameObject.GetComponent(typeof(SpriteRenderer))).color = colourPress;
-					Application.OpenURL(array[6]);
-					StartCoroutine_Auto(AddOne(int.Parse(array[0])));
+					Application.OpenURL(gameDetails[6]);
+					StartCoroutine_Auto(AddOne(int.Parse(gameDetails[0])));
 				}
 			}
 		}
 		if (Input.GetMouseButton(0))
 		{
-			RaycastHit2D raycastHit2D2 = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-			if (raycastHit2D2.transform != null && raycastHit2D2.transform.gameObject == background)
+			RaycastHit2D dragHit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+			if (dragHit.transform != null && dragHit.transform.gameObject == background)
 			{
 				dragging = true;
 			}
@@ -75,8 +75,8 @@ public class MoreGamesManager : MonoBehaviour
 		}
 		if (canMove && dragging)
 		{
-			float num = Input.mousePosition.y - touchY;
-			moreGamesParent.transform.position = new Vector3(moreGamesParent.transform.position.x, Mathf.Lerp(moreGamesParent.transform.position.y, moreGamesParent.transform.position.y + num, Time.deltaTime * 0.05f), moreGamesParent.transform.position.z);
+			float dragDistance = Input.mousePosition.y - touchY;
+			moreGamesParent.transform.position = new Vector3(moreGamesParent.transform.position.x, Mathf.Lerp(moreGamesParent.transform.position.y, moreGamesParent.transform.position.y + dragDistance, Time.deltaTime * 0.05f), moreGamesParent.transform.position.z);
 			moreGamesParent.transform.position = new Vector3(moreGamesParent.transform.position.x, Mathf.Clamp(moreGamesParent.transform.position.y, transform.position.y, -maxY), moreGamesParent.transform.position.z);
 		}
 	}
@@ -112,11 +112,11 @@ public class MoreGamesManager : MonoBehaviour
 						testStrings[newGame] = splitNewGames[newGame];
 						PlayerPrefs.SetInt("MoreGamesSort" + newGame, int.Parse(splitIndividualGame[2]));
 						string iconUrlGet = splitIndividualGame[3];
-						WWW www2 = new WWW(iconUrlGet);
-						yield return www2;
-						if (string.IsNullOrEmpty(www2.error))
+						WWW wwwIcon = new WWW(iconUrlGet);
+						yield return wwwIcon;
+						if (string.IsNullOrEmpty(wwwIcon.error))
 						{
-							Texture2D myTexture = www2.texture;
+							Texture2D myTexture = wwwIcon.texture;
 							byte[] bytes = myTexture.EncodeToPNG();
 							File.WriteAllBytes(Application.persistentDataPath + "/MoreGameIcon" + int.Parse(splitIndividualGame[0]) + ".png", bytes);
 							Destroy(myTexture);
@@ -128,9 +128,9 @@ public class MoreGamesManager : MonoBehaviour
 						PlayerPrefs.SetInt("MoreGamesEnabled" + newGame, int.Parse(splitIndividualGame[9]));
 					}
 				}
-				for (int n2 = 0; n2 < testStrings.Length; n2++)
+				for (int n = 0; n < testStrings.Length; n++)
 				{
-					PlayerPrefs.SetString("MoreGamesEntire" + PlayerPrefs.GetInt("MoreGamesSort" + n2), testStrings[n2]);
+					PlayerPrefs.SetString("MoreGamesEntire" + PlayerPrefs.GetInt("MoreGamesSort" + n), testStrings[n]);
 				}
 			}
 		}
@@ -151,12 +151,12 @@ public class MoreGamesManager : MonoBehaviour
 				if (int.Parse(splitIndividualGame[9]) == 1)
 				{
 					GameObject tempGame = (GameObject)Instantiate(gameObjectPrefab, new Vector3(transform.position.x, transform.position.y - currentRow * 2.3f, 0f), transform.rotation);
-					Transform tempName = tempGame.transform.Find("Icon");
-					((TextMesh)tempName.transform.Find("Name").GetComponent(typeof(TextMesh))).text = splitIndividualGame[1];
-					((TextMesh)tempName.transform.Find("Name").GetComponent(typeof(TextMesh))).color = nameColours[Random.Range(0, nameColours.Length)];
+					Transform tempIcon = tempGame.transform.Find("Icon");
+					((TextMesh)tempIcon.transform.Find("Name").GetComponent(typeof(TextMesh))).text = splitIndividualGame[1];
+					((TextMesh)tempIcon.transform.Find("Name").GetComponent(typeof(TextMesh))).color = nameColours[Random.Range(0, nameColours.Length)];
 					Transform tempButton = tempGame.transform.Find("Button");
 					tempButton.name = splitIndividualGame[2];
-					currentPlayersObject[newGame] = (TextMesh)tempName.transform.Find("Players").GetComponent(typeof(TextMesh));
+					currentPlayersObject[newGame] = (TextMesh)tempIcon.transform.Find("Players").GetComponent(typeof(TextMesh));
 					TextMesh cost = (TextMesh)tempGame.transform.Find("Cost").GetComponent(typeof(TextMesh));
 					if (splitIndividualGame[7] == "0")
 					{
@@ -173,12 +173,12 @@ public class MoreGamesManager : MonoBehaviour
 					tempGame.transform.Find("Cost").parent = tempButton;
 					if (currentRow == 0)
 					{
-						tempName.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(0.08f, 0.715f, 10f));
+						tempIcon.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(0.08f, 0.715f, 10f));
 						tempButton.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(0.86f, 0.715f, 11f));
-						firstObject = tempName.gameObject;
+						firstObject = tempIcon.gameObject;
 						firstButtonObject = tempButton.gameObject;
 					}
-					tempName.transform.position = new Vector3(firstObject.transform.position.x, tempName.transform.position.y, tempName.transform.position.z);
+					tempIcon.transform.position = new Vector3(firstObject.transform.position.x, tempIcon.transform.position.y, tempIcon.transform.position.z);
 					tempButton.transform.position = new Vector3(firstButtonObject.transform.position.x, tempButton.transform.position.y, tempButton.transform.position.z);
 					tempGame.transform.parent = moreGamesParent.transform;
 					WWW wwwDisplay = new WWW("file://" + Application.persistentDataPath + "/MoreGameIcon" + int.Parse(splitIndividualGame[0]) + ".png");
@@ -186,9 +186,9 @@ public class MoreGamesManager : MonoBehaviour
 					if (string.IsNullOrEmpty(wwwDisplay.error))
 					{
 						Texture2D myTextureDisplay = wwwDisplay.texture;
-						Rect rect2 = new Rect(0f, 0f, myTextureDisplay.width, myTextureDisplay.height);
-						Sprite sprite2 = Sprite.Create(myTextureDisplay, rect2, new Vector2(0.5f, 0.5f));
-						((SpriteRenderer)tempGame.transform.Find("Icon").GetComponent(typeof(SpriteRenderer))).sprite = sprite2;
+						Rect rect = new Rect(0f, 0f, myTextureDisplay.width, myTextureDisplay.height);
+						Sprite sprite = Sprite.Create(myTextureDisplay, rect, new Vector2(0.5f, 0.5f));
+						((SpriteRenderer)tempGame.transform.Find("Icon").GetComponent(typeof(SpriteRenderer))).sprite = sprite;
 					}
 					if (splitIndividualGame[8] == "-1")
 					{

@@ -56,10 +56,10 @@ public class ObjectSpawn : MonoBehaviour
 
                         if (whichDirection == 0)
                         {
-                            var zRotation = new Vector3(0, 180, 0);
-                            Quaternion rotX = currentObject.transform.rotation;
-                            rotX.eulerAngles = zRotation;
-                            currentObject.transform.rotation = rotX;
+                            var flippedAngles = new Vector3(0, 180, 0);
+                            Quaternion rotation = currentObject.transform.rotation;
+                            rotation.eulerAngles = flippedAngles;
+                            currentObject.transform.rotation = rotation;
 
                             (currentObject.GetComponent(typeof(ObjectManager)) as ObjectManager).whichDirection = -1;
 
@@ -76,10 +76,10 @@ public class ObjectSpawn : MonoBehaviour
 
                         if (whichDirection == 0)
                         {
-                            var zRotation = new Vector3(0, 180, 0);
-                            Quaternion rotX = currentObject.transform.rotation;
-                            rotX.eulerAngles = zRotation;
-                            currentObject.transform.rotation = rotX;
+                            var flippedAngles = new Vector3(0, 180, 0);
+                            Quaternion rotation = currentObject.transform.rotation;
+                            rotation.eulerAngles = flippedAngles;
+                            currentObject.transform.rotation = rotation;
 
                             (currentObject.GetComponent(typeof(ObjectManager)) as ObjectManager).whichDirection = -1;
 
@@ -96,10 +96,10 @@ public class ObjectSpawn : MonoBehaviour
 
                         if (whichDirection == 0)
                         {
-                            var zRotation = new Vector3(0, 180, 0);
-                            Quaternion rotX = currentObject.transform.rotation;
-                            rotX.eulerAngles = zRotation;
-                            currentObject.transform.rotation = rotX;
+                            var flippedAngles = new Vector3(0, 180, 0);
+                            Quaternion rotation = currentObject.transform.rotation;
+                            rotation.eulerAngles = flippedAngles;
+                            currentObject.transform.rotation = rotation;
 
                             (currentObject.GetComponent(typeof(ObjectManager)) as ObjectManager).whichDirection = -1;
 
