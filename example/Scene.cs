@@ -96,9 +96,9 @@ public static class Scene
         goat.playSpeed = 0.08f;
         goat.isGoat = true;
         goat.bobLocations = new[] { 0, 0.05f, 0.1f, 0.05f, 0, -0.05f };
-        Picture("Body", 0, 0, player, "BillyBody").AddComponent<b>();
+        Picture("Body", 0, 0, player, "BillyBody").AddComponent<SortingOrder>();
         var bow = Picture("Bow", 0.3f, 0, player, "BillyBow").AddComponent<Animate>();
-        bow.gameObject.AddComponent<b>().sortingLayer = 5;
+        bow.gameObject.AddComponent<SortingOrder>().sortingLayer = 5;
         bow.images = Arts("Bow", 4);
         bow.isBowStuff = true;
         var bullet = Picture("Bullet", -4, lanes[1], null, "Bullet");

@@ -47,8 +47,4 @@ public class GuardSpawn : MonoBehaviour
             AudioSource.PlayClipAtPoint(sound, Camera.main.transform.position);
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

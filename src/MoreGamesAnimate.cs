@@ -33,8 +33,4 @@ public class MoreGamesAnimate : MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -262,8 +262,4 @@ public class MoreGamesManager : MonoBehaviour
 			print("There was an error retrieving games: " + hs_get.error);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

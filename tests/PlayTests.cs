@@ -174,8 +174,8 @@ public class PlayTests
         goat.images = Frames(3);
         goat.isGoat = true;
         goat.bobLocations = new[] { 0.1f, 0.2f, 0.3f };
-        var body = Effect<b>("Body", "BillyBody");
-        Effect<b>("BowBob", "BillyBow");
+        var body = Effect<SortingOrder>("Body", "BillyBody");
+        Effect<SortingOrder>("BowBob", "BillyBow");
         var wall = Effect<Animate>("Wall");
         wall.loop = false;
         wall.isWall = true;

@@ -3,11 +3,11 @@ using UnityEngine;
 
 [Serializable]
 [ExecuteInEditMode]
-public class b : MonoBehaviour
+public class SortingOrder : MonoBehaviour
 {
 	public int sortingLayer;
 
-	public b()
+	public SortingOrder()
 	{
 		sortingLayer = 4;
 	}
@@ -15,9 +15,5 @@ public class b : MonoBehaviour
 	public virtual void Start()
 	{
 		transform.renderer.sortingOrder = sortingLayer;
-	}
-
-	public virtual void Main()
-	{
 	}
 }
