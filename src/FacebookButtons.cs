@@ -73,8 +73,6 @@ public partial class FacebookButtons : MonoBehaviour
     public virtual void Update()
     {
 
-
-
         // When the cursor leaves the highlighted button, its sprite is set back to normal.
         if (rolling)
         {
