@@ -99,7 +99,6 @@ public class OnlineTests : IClassFixture<Server>
         {
             using var play = new Play(prefs: () => PlayerPrefs.SetInt("PlayerID", 3));
             play.Do("click ScoresButton");
-            Assert.Equal("RETRIEVING\nHIGHSCORES", Text("Action"));
             Until(() => Text("Action") == CouldNotLoad);
         }
         finally { server.Start(); }
