@@ -25,12 +25,12 @@ public class OnlineTests : IClassFixture<Server>
         using (var play = new Play())
         {
             path = play.dataPath;
+            Assert.Equal(0, PlayerPrefs.GetInt("CallAd"));
             Registered();
             id = PlayerPrefs.GetInt("PlayerID");
             string name = PlayerPrefs.GetString("PlayerName");
             Assert.Contains(name, Tagged<FirstLoadPlayer>("Menu").randomStartNames);
             Assert.StartsWith(name + "|0~", Server.Get("getLargeSingleLeader.php?id=" + id).Split('|', 2)[1]);
-            Assert.Equal(0, PlayerPrefs.GetInt("CallAd"));
             play.Do("wait 5.1");
             Until(() => PlayerPrefs.GetInt("NewPlayer") == 1);
             Assert.Equal(1, PlayerPrefs.GetInt("CallAd"));
