@@ -15,9 +15,10 @@ public class MoreGamesTests : IClassFixture<Server>
         Until(() => Find("Loading") == null);
     }
 
-    // A row's texts, found from its button (named by its sort number).
+    // A row's icon and texts, found from its button (named by its sort number).
+    static Transform Icon(string sort) => Find(sort).transform.parent.Find("Icon");
     static TextMesh Row(string sort, string part) =>
-        (part == "Cost" ? Find(sort).transform.Find(part) : Find(sort).transform.parent.Find("Icon").Find(part)).GetComponent<TextMesh>();
+        (part == "Cost" ? Find(sort).transform.Find(part) : Icon(sort).Find(part)).GetComponent<TextMesh>();
 
     [Fact]
     public void FacebookButtonsOpenThePageAndFadeToMoreGames()
@@ -41,7 +42,7 @@ public class MoreGamesTests : IClassFixture<Server>
         Assert.Equal(("FACEBOOK", "Like and follow on Facebook!"), (Row("2", "Cost").text, Row("2", "Players").text));
         Assert.Equal(("$1.99", "Free game!"), (Row("3", "Cost").text, Row("3", "Players").text));
         Until(() => Row("1", "Players").text == "0 PLAYERS TRIED IT");
-        Assert.Equal(64, Find("1").transform.parent.Find("Icon").GetComponent<SpriteRenderer>().sprite.texture.width);
+        Assert.Equal(64, Icon("1").GetComponent<SpriteRenderer>().sprite.texture.width);
         Assert.StartsWith("2|Radial Champ|1|", PlayerPrefs.GetString("MoreGamesEntire1"));
         Assert.True(File.Exists(Path.Combine(play.dataPath, "MoreGameIcon2.png")));
 
@@ -77,7 +78,7 @@ public class MoreGamesTests : IClassFixture<Server>
             Open(again);
             Assert.Equal(5, GameObject.FindGameObjectsWithTag("MoreGamesButton").Length);
             Until(() => Row("1", "Players").text == "Get the game on Google Play!");
-            Assert.Equal(64, Find("1").transform.parent.Find("Icon").GetComponent<SpriteRenderer>().sprite.texture.width);
+            Assert.Equal(64, Icon("1").GetComponent<SpriteRenderer>().sprite.texture.width);
         }
         finally { server.Start(); }
     }
@@ -91,7 +92,7 @@ public class MoreGamesTests : IClassFixture<Server>
             using var play = new Play();
             Open(play);
             Assert.False(File.Exists(Path.Combine(play.dataPath, "MoreGameIcon2.png")));
-            Assert.Equal("Icon", Find("1").transform.parent.Find("Icon").GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal("Icon", Icon("1").GetComponent<SpriteRenderer>().sprite.name);
         }
         finally { server.Stop(); server.Start(); }
     }
